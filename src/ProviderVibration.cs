@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ProviderVibration : MonoBehaviour
+{
+  public static void Vibrate()
+  {
+    if (!ProviderStorage.GetBool(C.SETTING_VIBRATION_ENABLED))
+    {
+      return;
+    }
+  }
+}
