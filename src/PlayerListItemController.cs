@@ -23,7 +23,7 @@ public class PlayerListItemController : MonoBehaviour
     }
 
     // Connected player
-    int avatar = player.avatar;
+    int avatar = (int)player.avatar;
 
     // Color (Liartist only)
     if(ColorToken != null)
