@@ -150,11 +150,11 @@ public class PaintableController: MonoBehaviour
             return;
         }
 
-        // Only the newest server line is added per frame; if several arrive together, the rest are
+        // One server line is added per frame, in order; if several arrive together, the rest are
         // picked up over the following frames.
         if (NetworkManager.room.State.lines.Count > lines.Count)
         {
-            Line line = NetworkManager.room.State.lines.Items[NetworkManager.room.State.lines.Count - 1];
+            Line line = NetworkManager.room.State.lines.Items[lines.Count];
             OnAddLine(line);
         }
         else if (NetworkManager.room.State.lines.Count == 0 && lines.Count > 0)
@@ -182,7 +182,7 @@ public class PaintableController: MonoBehaviour
             startsTouchingPosition = CurrentDotPosition;
         } else if (Input.GetMouseButton(0))
         {
-            startsPainting = CurrentDotPosition != startsTouchingPosition;
+            startsPainting = !IsPainting && CurrentDotPosition != startsTouchingPosition;
         } else {
             // Releasing the button ends a stroke only if one was in progress.
             finishesPainting = IsPainting;
@@ -193,6 +193,8 @@ public class PaintableController: MonoBehaviour
             print("Starts painting");
             IsPainting = true;
             AddPointToTemporalLine(CurrentDotPosition);
+            LastDotPosition = CurrentDotPosition;
+            LastUpdateAt = Time.fixedTime;
         } else if (finishesPainting)
         {
             print("Finishes painting");

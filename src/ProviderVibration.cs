@@ -8,5 +8,6 @@ public class ProviderVibration : MonoBehaviour
     {
       return;
     }
+    Handheld.Vibrate();
   }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -17,6 +18,7 @@ public static class World
     public static void Fresh(string scene = null)
     {
         Console.SetError(Log = new StringWriter());
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.Reset();
         GameServer.Instance = new GameServer();
         foreach (var field in typeof(NetworkManager).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
