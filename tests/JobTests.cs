@@ -190,6 +190,23 @@ public class JobTests
     }
 
     [Fact]
+    public void AFullRoomIsNotListedAndCallsWithoutARoomAreRefused()
+    {
+        Fresh("Menu");
+        var solo = Other("Bob", roomName: "Solo", players: 1);
+        Type("click ButtonRefresh");
+        Assert.NotNull(Find<Text>("NoRoomsListItem"));
+        NetworkManager.Join(solo.Id);
+        Frames(2);
+        Assert.Equal(("Menu", null), (SceneManager.GetActiveScene().name, NetworkManager.room));
+        NetworkManager.SendMessage("chat-message", "hello");
+        NetworkManager.LeaveRoom();
+        Assert.Empty(GameServer.Instance.Rooms.Single().Messages);
+        Assert.Contains("send a message without room", Log.ToString());
+        Assert.Contains("leave a room when not inside one", Log.ToString());
+    }
+
+    [Fact]
     public void JoinALockedRoomOnceThePasswordMatches()
     {
         Fresh("Menu");
