@@ -34,11 +34,13 @@ public static class Program
             lines.CompleteAdding();
         }) { IsBackground = true }.Start();
 
-        while (!lines.IsCompleted || steps.Count > 0)
+        while (true)
         {
-            if (steps.Count == 0 && lines.TryTake(out var line)) Command(line);
             Frame();
             Thread.Sleep(33);
+            if (steps.Count > 0) continue;
+            if (lines.TryTake(out var line)) Command(line);
+            else if (lines.IsCompleted) break;
         }
     }
 
@@ -58,7 +60,10 @@ public static class Program
         return found;
     }
 
-    public static void Command(string line)
+    /// <summary>A typed command is handled in the next frame, as the engine handles input within a frame.</summary>
+    public static void Command(string line) => SynchronizationContext.Current.Post(_ => Run(line), null);
+
+    static void Run(string line)
     {
         var words = line.Trim().Split(' ', 3);
         var name = words.Length > 1 ? words[1] : "";

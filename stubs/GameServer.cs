@@ -61,6 +61,7 @@ public class GameServer
     internal void Leave(Room room, string sessionId)
     {
         room.Clients.Remove(sessionId);
-        room.State.players.Remove(sessionId);
+        // The state without the player follows in the next frame, as a patch from the server does.
+        SynchronizationContext.Current.Post(_ => room.State.players.Remove(sessionId), null);
     }
 }
