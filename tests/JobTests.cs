@@ -59,6 +59,7 @@ public class JobTests
         Frames(2);
         Assert.Equal("CONNECTING", Text("Label"));
         Assert.NotNull(GameObject.Find("Icon"));
+        Assert.True(Find<Animator>("NetworkStatus").GetBool("IsShown"));
         GameServer.Instance.Up = true;
         Frames(31);
         Assert.Equal("CONNECTED", Text("Label"));

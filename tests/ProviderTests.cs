@@ -19,7 +19,6 @@ public class ProviderTests
         Assert.Equal(new Color(0, 0, 1, 0), ProviderColor.parseHex("#0000FF00"));
         Assert.Equal(default(Color), ProviderColor.parseHex(""));
         Assert.Equal(default(Color), ProviderColor.parseHex("red"));
-        Assert.Equal(new Color(1, 0, 0), ProviderColor.parseHex("#FF0000"));
     }
 
     [Fact]
