@@ -51,7 +51,8 @@ public static class Program
         Engine.Frame(FRAME);
     }
 
-    static T Find<T>(string name) where T : Component
+    /// <summary>The active component of that NAME, or of NAME#N the Nth in scene order.</summary>
+    public static T Find<T>(string name) where T : Component
     {
         var parts = name.Split('#');
         var n = parts.Length > 1 && int.TryParse(parts[1], out var i) ? i : 1;

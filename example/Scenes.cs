@@ -24,13 +24,6 @@ public static class Scenes
 
     static T Make<T>(string name, Transform parent) where T : Component, new() => Make(name, parent).AddComponent<T>();
 
-    static Text Label(string name, Transform parent, string text = "")
-    {
-        var label = Make<Text>(name, parent);
-        label.text = text;
-        return label;
-    }
-
     static Button MakeButton(string name, Transform parent, UnityAction onClick)
     {
         var button = Make<Button>(name, parent);
@@ -63,7 +56,7 @@ public static class Scenes
         var status = Make<NetworkStatusController>("NetworkStatus", canvas);
         status.gameObject.AddComponent<Animator>();
         status.Icon = Make("Icon", status.transform);
-        status.Label = Label("Label", status.transform);
+        status.Label = Make<Text>("Label", status.transform);
 
         var menu = Make<MainMenuManager>("MainMenu", canvas);
         menu.InputName = Make<InputField>("InputName", canvas);
@@ -73,9 +66,9 @@ public static class Scenes
 
         var item = Prefab("RoomListItem");
         var room = item.AddComponent<RoomListItemController>();
-        room.TextName = Label("TextName", item.transform);
+        room.TextName = Make<Text>("TextName", item.transform);
         room.InputPassword = Make<InputField>("InputPassword", item.transform);
-        room.TextDescription = Label("TextDescription", item.transform);
+        room.TextDescription = Make<Text>("TextDescription", item.transform);
         room.ButtonJoin = MakeButton("ButtonJoin", item.transform, room.OnJoinRequest);
         var noRooms = Prefab("NoRoomsListItem");
         noRooms.AddComponent<Text>().text = "No rooms";
@@ -93,7 +86,7 @@ public static class Scenes
         {
             var toggle = Make<ToggleButtonController>(key, canvas);
             toggle.SettingKey = key;
-            Label("Text", toggle.transform);
+            Make<Text>("Text", toggle.transform);
             toggle.gameObject.AddComponent<Button>().onClick.AddListener(toggle.Toggle);
         }
 
@@ -110,8 +103,8 @@ public static class Scenes
     static PlayerListItemController Card(GameObject go, GameObject turnTokenPrefab)
     {
         var card = go.AddComponent<PlayerListItemController>();
-        card.TextPlayerName = Label("TextPlayerName", go.transform);
-        card.TextPlayerScore = Label("TextPlayerScore", go.transform);
+        card.TextPlayerName = Make<Text>("TextPlayerName", go.transform);
+        card.TextPlayerScore = Make<Text>("TextPlayerScore", go.transform);
         card.Avatar = Avatar(go.transform);
         card.ColorToken = Make<Image>("ColorToken", go.transform);
         card.TokenPosition = Make("TokenPosition", go.transform).transform;
@@ -131,8 +124,8 @@ public static class Scenes
     {
         var canvas = Common();
         var manager = Make<PreGameManager>("PreGame", canvas);
-        manager.TextRoomName = Label("TextRoomName", canvas);
-        manager.TextRoomDescription = Label("TextRoomDescription", canvas);
+        manager.TextRoomName = Make<Text>("TextRoomName", canvas);
+        manager.TextRoomDescription = Make<Text>("TextRoomDescription", canvas);
         manager.PlayerList = PlayerList(canvas, null);
         MakeButton("ButtonLeave", canvas, manager.LeaveRoom);
     }
@@ -149,9 +142,9 @@ public static class Scenes
         game.PanelCommonPlayer = Panel("PanelCommonPlayer");
         game.PanelArtist = Panel("PanelArtist");
         game.PanelCountdown = Panel("PanelCountdown");
-        game.TextWhatToDraw = Label("TextWhatToDraw", canvas);
-        game.TextStatus = Label("TextStatus", canvas);
-        game.TextStatusRight = Label("TextStatusRight", canvas);
+        game.TextWhatToDraw = Make<Text>("TextWhatToDraw", canvas);
+        game.TextStatus = Make<Text>("TextStatus", canvas);
+        game.TextStatusRight = Make<Text>("TextStatusRight", canvas);
         game.TurnSound = Make<AudioSource>("TurnSound", null);
         game.Music = Make<AudioSource>("Music", null);
         game.FailureSound = Make<AudioSource>("FailureSound", null);
@@ -159,7 +152,7 @@ public static class Scenes
         Make<InputField>("InputWhatToDraw", game.PanelArtist.transform).onEndEdit.AddListener(game.SetWhatToDraw);
 
         var countdown = game.PanelCountdown.transform;
-        game.TextCountdowns = new[] { Label("TextCountdown", countdown), Label("TextCountdown", countdown) };
+        game.TextCountdowns = new[] { Make<Text>("TextCountdown", countdown), Make<Text>("TextCountdown", countdown) };
         Make<RotationController>("Spinner", countdown).SpeedZ = -180;
 
         var voting = Make<VotingController>("VotingGrid", game.PanelVoting.transform);
@@ -170,7 +163,7 @@ public static class Scenes
         var vote = voting.VotingButtonPrefab.AddComponent<VotingButtonController>();
         voting.VotingButtonPrefab.AddComponent<Button>().onClick.AddListener(vote.OnClick);
         voting.VotingButtonPrefab.AddComponent<Image>();
-        vote.textVotes = Label("TextVotes", vote.transform);
+        vote.textVotes = Make<Text>("TextVotes", vote.transform);
 
         game.PanelFinished = Make<PanelFinishedController>("PanelFinished", canvas);
         game.PanelFinished.PlayerCard = Card(Make("PlayerCard", game.PanelFinished.transform), null);

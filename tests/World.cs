@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -47,8 +46,7 @@ public static class World
         return output.ToString();
     }
 
-    public static T Find<T>(string name, int n = 1) where T : Component =>
-        UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(c => c.name == name).ElementAtOrDefault(n - 1);
+    public static T Find<T>(string name, int n = 1) where T : Component => Program.Find<T>(name + "#" + n);
 
     public static string Text(string name, int n = 1) => Find<UnityEngine.UI.Text>(name, n)?.text;
 

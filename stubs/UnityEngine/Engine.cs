@@ -89,7 +89,7 @@ namespace UnityEngine
         internal bool awoken, started;
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public override string name { get => go.name; set => go.name = value; }
+        public override string name => go.name;
         public T GetComponent<T>() where T : class => go.GetComponent<T>();
 
         public T GetComponentInChildren<T>() where T : class =>
