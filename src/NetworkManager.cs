@@ -50,15 +50,16 @@ public class NetworkManager : MonoBehaviour
   // Try to connect to server
   public async void Connect()
   {
-    if (client == null)
-    {
-      Status = STATUS.CONNECTING;
-      Log("Connecting to " + S.ENDPOINT + "...");
-      client = ColyseusManager.Instance.CreateClient(S.ENDPOINT);
-      await client.Auth.Login();
-    }
     try
     {
+      if (client == null)
+      {
+        Status = STATUS.CONNECTING;
+        Log("Connecting to " + S.ENDPOINT + "...");
+        Client connecting = ColyseusManager.Instance.CreateClient(S.ENDPOINT);
+        await connecting.Auth.Login();
+        client = connecting;
+      }
       await client.GetAvailableRooms();
       // I was connecting (startup)
       if (Status == NetworkManager.STATUS.DISCONNECTED || Status == NetworkManager.STATUS.CONNECTING)
@@ -96,8 +97,14 @@ public class NetworkManager : MonoBehaviour
     
     Status = NetworkManager.STATUS.CREATING;
 
-    room = await client.Create<State>(S.GAME_NAME, options);
-    Status = NetworkManager.STATUS.CONNECTED;
+    try
+    {
+      room = await client.Create<State>(S.GAME_NAME, options);
+    }
+    finally
+    {
+      Status = NetworkManager.STATUS.CONNECTED;
+    }
 
     Log("Room '" + name + "' created");
     OnRoomConnection();
@@ -113,6 +120,7 @@ public class NetworkManager : MonoBehaviour
     room.OnLeave += (code) =>
     {
       ProviderStorage.SetString("roomId", "");
+      room = null;
     };
     // 1. Exception thows, etc...
     room.OnError += (message) =>
@@ -144,7 +152,7 @@ public class NetworkManager : MonoBehaviour
   private static void OnPlayerRemove(Player player, string key)
   {
     Log("Player '" + player.name + "' leaved the room.");
-    if (player.id == MainPlayer.id)
+    if (player.id == MainPlayer?.id)
     {
       MainPlayer = null;
     }
@@ -211,12 +219,13 @@ public class NetworkManager : MonoBehaviour
   }
   //-------------
   // Join to a room as a player
-  public async static void Join(string roomId)
+  public async static void Join(string roomId, string password)
   {
     Log("Joining to room " + roomId);
     Dictionary<string, object> options = new Dictionary<string, object>();
     options.Add("name", ProviderStorage.GetString("username"));
     options.Add("avatar", ProviderStorage.GetInt("avatar"));
+    options.Add("roomPassword", password);
 
     room = await client.JoinById<State>(roomId, options);
     OnRoomConnection();

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public static class ProviderStorage
@@ -43,7 +44,7 @@ public static class ProviderStorage
     // Just remove previous entry...
     if(!value)
     {
-      inside = inside.Replace(key, "");
+      inside = string.Join(",", inside.Split(',').Where(entry => entry != key));
     }
     // else.. append entry...
     else
@@ -60,9 +61,9 @@ public static class ProviderStorage
   public static bool GetHashBool(string hashKey, string key)
   {
     string inside = PlayerPrefs.GetString(hashKey, "");
-    Log(string.Format("Get hash bool ({0}, {1}): '{2}'", key, inside.Contains(key), inside));
+    Log(string.Format("Get hash bool ({0}, {1}): '{2}'", key, inside.Split(',').Contains(key), inside));
 
-    return inside.Contains(key);
+    return inside.Split(',').Contains(key);
   }
 
   //------------

@@ -61,6 +61,6 @@ public class RoomListController : MonoBehaviour
       item.Players = (int)room.clients;
     }
 
-    } catch (Exception error) { }
+    } catch (Exception error) { Debug.LogError(error); }
   }
 }

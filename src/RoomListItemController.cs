@@ -25,6 +25,6 @@ public class RoomListItemController : MonoBehaviour
 
   public void OnJoinRequest()
   {
-    NetworkManager.Join(Id);
+    NetworkManager.Join(Id, InputPassword.text);
   }
 }

@@ -50,6 +50,7 @@ public class GameServer
     internal (Room, string) Join(string roomId, Dictionary<string, object> options, System.Action<object> deliver)
     {
         var room = Rooms.FirstOrDefault(r => r.Id == roomId && r.Clients.Count < r.MaxClients) ?? throw new Exception("No room to join: " + roomId);
+        if ((string)options["roomPassword"] != room.State.password) throw new Exception("Wrong password for room " + roomId);
         var sessionId = NewId();
         var player = new Player { id = sessionId, name = (string)options["name"], avatar = Convert.ToSingle(options["avatar"]), color = Colors[room.Clients.Count % Colors.Length], isConnected = true };
         room.Clients.Add(sessionId, deliver);

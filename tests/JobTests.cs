@@ -197,7 +197,7 @@ public class JobTests
         var solo = Other("Bob", roomName: "Solo", players: 1);
         Type("click ButtonRefresh");
         Assert.NotNull(Find<Text>("NoRoomsListItem"));
-        NetworkManager.Join(solo.Id);
+        NetworkManager.Join(solo.Id, "");
         Frames(2);
         Assert.Equal(("Menu", null), (SceneManager.GetActiveScene().name, NetworkManager.room));
         NetworkManager.SendMessage("chat-message", "hello");
@@ -239,11 +239,11 @@ public class JobTests
         Assert.Equal(new[] { ProviderStorage.GetInt("avatar"), -1, -3 }, Object.FindObjectsOfType(typeof(PlayerListItemController)).Cast<PlayerListItemController>().Select(c => c.Avatar.Id));
         Assert.Equal("0", Text("TextPlayerScore", 2));
 
-        var session = NetworkManager.room.SessionId;
+        var (session, state) = (NetworkManager.room.SessionId, State);
         Type("click ButtonLeave");
         Frames(1);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-        Assert.DoesNotContain(session, State.players.Keys);
+        Assert.DoesNotContain(session, state.players.Keys);
         NoErrors();
     }
 

@@ -14,11 +14,12 @@ namespace Colyseus
         public Client CreateClient(string endpoint) => new Client(endpoint);
     }
 
-    /// <summary>A sign-in stand-in: Login and Save always succeed; the name is only kept.</summary>
+    /// <summary>A sign-in stand-in: Login fails only while the server is down; Save always succeeds; the name is only kept.</summary>
     public class Auth
     {
+        internal string endpoint;
         public string Username;
-        public Task Login() => Task.CompletedTask;
+        public Task Login() { GameServer.At(endpoint); return Task.CompletedTask; }
         public Task Save() => Task.CompletedTask;
     }
 
@@ -31,8 +32,8 @@ namespace Colyseus
     public class Client
     {
         readonly string endpoint;
-        public Auth Auth = new Auth();
-        public Client(string endpoint) { this.endpoint = endpoint; }
+        public Auth Auth;
+        public Client(string endpoint) { this.endpoint = endpoint; Auth = new Auth { endpoint = endpoint }; }
 
         public Task<RoomAvailable[]> GetAvailableRooms() => GetAvailableRooms<RoomAvailable>("");
 
