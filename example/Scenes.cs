@@ -82,7 +82,7 @@ public static class Scenes
         stored.SettingKey = "username";
         username.onEndEdit.AddListener(_ => stored.OnChange());
 
-        foreach (var key in new[] { C.SETTINGS_MUSIC_ENABLED, C.SETTING_SOUND_EFFECTS_ENABLED, C.SETTING_VIBRATION_ENABLED })
+        foreach (var key in new[] { SettingKeys.SETTINGS_MUSIC_ENABLED, SettingKeys.SETTING_SOUND_EFFECTS_ENABLED, SettingKeys.SETTING_VIBRATION_ENABLED })
         {
             var toggle = Make<ToggleButtonController>(key, canvas);
             toggle.SettingKey = key;

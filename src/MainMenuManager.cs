@@ -42,9 +42,9 @@ public class MainMenuManager : MonoBehaviour
             // Random four-digit suffix from 1000 to 9998.
             ProviderStorage.SetString("username", $"USER-{UnityEngine.Random.Range(1000, 9999)}");
 
-            ProviderStorage.SetBool(C.SETTING_SOUND_EFFECTS_ENABLED, true);
-            ProviderStorage.SetBool(C.SETTING_VIBRATION_ENABLED, true);
-            ProviderStorage.SetBool(C.SETTINGS_MUSIC_ENABLED, true);
+            ProviderStorage.SetBool(SettingKeys.SETTING_SOUND_EFFECTS_ENABLED, true);
+            ProviderStorage.SetBool(SettingKeys.SETTING_VIBRATION_ENABLED, true);
+            ProviderStorage.SetBool(SettingKeys.SETTINGS_MUSIC_ENABLED, true);
         }
     }
 

@@ -55,8 +55,8 @@ public class NetworkManager : MonoBehaviour
       if (client == null)
       {
         Status = STATUS.CONNECTING;
-        Log("Connecting to " + S.ENDPOINT + "...");
-        Client connecting = ColyseusManager.Instance.CreateClient(S.ENDPOINT);
+        Log("Connecting to " + Configuration.ENDPOINT + "...");
+        Client connecting = ColyseusManager.Instance.CreateClient(Configuration.ENDPOINT);
         await connecting.Auth.Login();
         client = connecting;
       }
@@ -99,7 +99,7 @@ public class NetworkManager : MonoBehaviour
 
     try
     {
-      room = await client.Create<State>(S.GAME_NAME, options);
+      room = await client.Create<State>(Configuration.GAME_NAME, options);
     }
     finally
     {
@@ -214,7 +214,7 @@ public class NetworkManager : MonoBehaviour
       return null;
     }
 
-    CustomRoomAvailable[] rooms = await client.GetAvailableRooms<CustomRoomAvailable>(S.GAME_NAME);
+    CustomRoomAvailable[] rooms = await client.GetAvailableRooms<CustomRoomAvailable>(Configuration.GAME_NAME);
     return rooms;
   }
   //-------------

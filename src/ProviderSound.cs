@@ -15,7 +15,7 @@ public static class ProviderSound
       return;
     }
 
-    string key = isMusic ? C.SETTINGS_MUSIC_ENABLED : C.SETTING_SOUND_EFFECTS_ENABLED;
+    string key = isMusic ? SettingKeys.SETTINGS_MUSIC_ENABLED : SettingKeys.SETTING_SOUND_EFFECTS_ENABLED;
     bool isEnabled = force ? true : ProviderStorage.GetBool(key);
     if (!isEnabled)
     {
@@ -59,7 +59,7 @@ public static class ProviderSound
   // Resume music (changing scene in the middle)
   public static void ResumeMusic(AudioSource sound)
   {
-    if (!ProviderStorage.GetBool(C.SETTINGS_MUSIC_ENABLED))
+    if (!ProviderStorage.GetBool(SettingKeys.SETTINGS_MUSIC_ENABLED))
     {
       return;
     }

@@ -4,7 +4,7 @@ public class ProviderVibration : MonoBehaviour
 {
   public static void Vibrate()
   {
-    if (!ProviderStorage.GetBool(C.SETTING_VIBRATION_ENABLED))
+    if (!ProviderStorage.GetBool(SettingKeys.SETTING_VIBRATION_ENABLED))
     {
       return;
     }

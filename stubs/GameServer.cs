@@ -1,6 +1,6 @@
-// A plain stand-in for the game's server, in-process at the endpoint that S.ENDPOINT names: it keeps
-// rooms, players and messages and runs no game. Runs and tests play the rest of the server's part
-// through a room's State and Broadcast.
+// A plain stand-in for the game's server, in-process at the endpoint that Configuration.ENDPOINT
+// names: it keeps rooms, players and messages and runs no game. Runs and tests play the rest of the
+// server's part through a room's State and Broadcast.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +30,7 @@ public class GameServer
 
     internal static GameServer At(string endpoint)
     {
-        if (endpoint != S.ENDPOINT || !Instance.Up) throw new Exception("Connection refused: " + endpoint);
+        if (endpoint != Configuration.ENDPOINT || !Instance.Up) throw new Exception("Connection refused: " + endpoint);
         return Instance;
     }
 

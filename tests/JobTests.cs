@@ -25,8 +25,8 @@ public class JobTests
     static Room<State> Other(string name, string roomId = null, string roomName = "Other room", string password = "", int players = 3)
     {
         var options = new Dictionary<string, object> { ["name"] = name, ["avatar"] = 3, ["roomName"] = roomName, ["roomPassword"] = password, ["roomPlayers"] = players };
-        var client = ColyseusManager.Instance.CreateClient(S.ENDPOINT);
-        var room = (roomId == null ? client.Create<State>(S.GAME_NAME, options) : client.JoinById<State>(roomId, options)).Result;
+        var client = ColyseusManager.Instance.CreateClient(Configuration.ENDPOINT);
+        var room = (roomId == null ? client.Create<State>(Configuration.GAME_NAME, options) : client.JoinById<State>(roomId, options)).Result;
         Frames(1);
         return room;
     }
@@ -84,13 +84,13 @@ public class JobTests
         var avatar = ProviderStorage.GetInt("avatar");
         Assert.Matches("^USER-[0-9]{4}$", name);
         Assert.InRange(avatar, 1, 14);
-        Assert.True(new[] { C.SETTINGS_MUSIC_ENABLED, C.SETTING_SOUND_EFFECTS_ENABLED, C.SETTING_VIBRATION_ENABLED }.All(ProviderStorage.GetBool));
-        ProviderStorage.SetBool(C.SETTINGS_MUSIC_ENABLED, false);
+        Assert.True(new[] { SettingKeys.SETTINGS_MUSIC_ENABLED, SettingKeys.SETTING_SOUND_EFFECTS_ENABLED, SettingKeys.SETTING_VIBRATION_ENABLED }.All(ProviderStorage.GetBool));
+        ProviderStorage.SetBool(SettingKeys.SETTINGS_MUSIC_ENABLED, false);
         SceneManager.LoadScene("Menu");
         Frames(2);
         Assert.Equal(name, ProviderStorage.GetString("username"));
         Assert.Equal(avatar, ProviderStorage.GetInt("avatar"));
-        Assert.False(ProviderStorage.GetBool(C.SETTINGS_MUSIC_ENABLED));
+        Assert.False(ProviderStorage.GetBool(SettingKeys.SETTINGS_MUSIC_ENABLED));
     }
 
     [Fact]
@@ -128,10 +128,10 @@ public class JobTests
     public void SettingsToggleAndGateMusicSoundsAndVibration()
     {
         Fresh("Menu");
-        Type("click " + C.SETTINGS_MUSIC_ENABLED);
-        Type("click " + C.SETTING_VIBRATION_ENABLED);
-        Assert.Equal("OFF", Find<ToggleButtonController>(C.SETTINGS_MUSIC_ENABLED).GetComponentInChildren<Text>().text);
-        Assert.Equal("ON", Find<ToggleButtonController>(C.SETTING_SOUND_EFFECTS_ENABLED).GetComponentInChildren<Text>().text);
+        Type("click " + SettingKeys.SETTINGS_MUSIC_ENABLED);
+        Type("click " + SettingKeys.SETTING_VIBRATION_ENABLED);
+        Assert.Equal("OFF", Find<ToggleButtonController>(SettingKeys.SETTINGS_MUSIC_ENABLED).GetComponentInChildren<Text>().text);
+        Assert.Equal("ON", Find<ToggleButtonController>(SettingKeys.SETTING_SOUND_EFFECTS_ENABLED).GetComponentInChildren<Text>().text);
         var sound = new GameObject("Sound").AddComponent<AudioSource>();
         ProviderSound.PlayMusic(sound);
         Assert.False(sound.isPlaying);
@@ -145,7 +145,7 @@ public class JobTests
         Assert.True(sound.isPlaying);
         ProviderVibration.Vibrate();
         Assert.Equal(0, Handheld.Vibrations);
-        Type("click " + C.SETTING_VIBRATION_ENABLED);
+        Type("click " + SettingKeys.SETTING_VIBRATION_ENABLED);
         ProviderVibration.Vibrate();
         Assert.Equal(1, Handheld.Vibrations);
     }

@@ -1,6 +1,6 @@
 // A small working replacement of the Colyseus client SDK: a client, its rooms and the room listing,
-// talking to the in-process GameServer stand-in that S.ENDPOINT names. While that server is down,
-// every call throws, as a failed connection does.
+// talking to the in-process GameServer stand-in that Configuration.ENDPOINT names. While that
+// server is down, every call throws, as a failed connection does.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

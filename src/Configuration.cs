@@ -1,7 +1,7 @@
 //-------------------------------------
 // Configuration
 //-------------------------------------
-public static class S
+public static class Configuration
 {
   public static string ENDPOINT = "ws://game.example";
   public static string GAME_NAME = "demo";
