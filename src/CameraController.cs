@@ -50,7 +50,7 @@ public class CameraController : MonoBehaviour
             targetBounds.Encapsulate(thisRender.bounds);
         }
 
-        var srcAspect = (float)Screen.width / (float)Screen.height;
+        var srcAspect = (float)Screen.width / Screen.height;
         var targetAspect = targetBounds.size.x / targetBounds.size.z;   
         // A wider target than the screen scales the height. For example, screen 1.5 and target 3
         // give a factor of 2.

@@ -214,8 +214,7 @@ public class NetworkManager : MonoBehaviour
       return null;
     }
 
-    CustomRoomAvailable[] rooms = await client.GetAvailableRooms<CustomRoomAvailable>(Configuration.GAME_NAME);
-    return rooms;
+    return await client.GetAvailableRooms<CustomRoomAvailable>(Configuration.GAME_NAME);
   }
   //-------------
   // Join to a room as a player

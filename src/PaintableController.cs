@@ -42,10 +42,10 @@ public class PaintableController: MonoBehaviour
     /// </summary>
     void Start()
     {
-        var lineRendered = gameObject.AddComponent<LineRenderer>();
-        lineRendered.material = TempLineMaterial;
-        lineRendered.widthMultiplier = 0.2f;
-        lineRendered.positionCount = 0;
+        var lineRenderer = gameObject.AddComponent<LineRenderer>();
+        lineRenderer.material = TempLineMaterial;
+        lineRenderer.widthMultiplier = 0.2f;
+        lineRenderer.positionCount = 0;
     }
 
 

@@ -51,8 +51,7 @@ public class PlayerListController : MonoBehaviour
     int i2 = 0;
     foreach (string key in set.Keys)
     {
-      Player player = (Player)set[key];
-      items[i2].GetComponent<PlayerListItemController>().player = player;
+      items[i2].GetComponent<PlayerListItemController>().player = set[key];
       i2++;
     }
   }

@@ -28,8 +28,7 @@ public class PlayerListItemController : MonoBehaviour
     // Color (Liartist only)
     if(ColorToken != null)
     {
-      Color c = ProviderColor.parseHex(player.color);
-      ColorToken.color = c;
+      ColorToken.color = ProviderColor.parseHex(player.color);
     }
 
     // Disconnected

@@ -41,9 +41,8 @@ public class RoomListController : MonoBehaviour
     this.RemoveAll();
 
     // Fetch rooms
-    CustomRoomAvailable[] rooms = await NetworkManager.GetRooms();
+    rooms = await NetworkManager.GetRooms();
 
-    this.rooms = rooms;
     if (rooms.Length == 0)
     {
       Instantiate<GameObject>(NoRoomsListItemPrefab, transform);

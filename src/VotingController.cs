@@ -46,11 +46,9 @@ public class VotingController: MonoBehaviour
         var pos = 0;
         foreach (var key in players.Keys)
         {
-            var player = (Player)players[key];
-
             // Assumes the player count never exceeds the room size; otherwise the indexing goes
             // out of range.
-            items[pos].GetComponent<VotingButtonController>().player = player;
+            items[pos].GetComponent<VotingButtonController>().player = players[key];
 
             pos++;
         }
